@@ -1,0 +1,136 @@
+using UnityEngine;
+
+/// <summary>
+/// In buy mode the panel shows six saved slots. In upgrade mode button 0 sells and button 1
+/// upgrades.
+/// </summary>
+public class ShopPanel : MonoBehaviour {
+
+    public MainControl Control;
+    public bool IsBuyMode;
+    public bool IsUpgradeMode;
+    public GameObject[] ButtonObjects;
+    public number[] CostDisplays;
+    public Sprite[] TurretSprites;
+    public GameObject Overlay;
+    public AudioClip BuySound;
+    public AudioClip DenySound;
+
+	void Start () {	
+        Control = GameObject.Find("MainControl").GetComponent<MainControl>();
+        if(IsBuyMode) {
+            theDraw.loadMap(StringPool.GetString72(), int.Parse(StringPool.GetString73()));
+            LoadData();
+        }
+        if(IsUpgradeMode) {
+            // Upgrade mode builds its own two displays. Buy mode needs the inspector array to hold
+            // at least six entries.
+            CostDisplays = new number[2];
+            GameObject temphp = (GameObject)Instantiate(Resources.Load(StringPool.GetString74()), ButtonObjects[0].transform.position, Quaternion.identity);
+            CostDisplays[0] = temphp.GetComponent<number>();
+            CostDisplays[0].jx = false;
+            temphp.transform.parent = ButtonObjects[0].transform;
+            GameObject tempe = (GameObject)Instantiate(Resources.Load(StringPool.GetString74()), ButtonObjects[1].transform.position, Quaternion.identity);
+            CostDisplays[1] = tempe.GetComponent<number>();
+            tempe.transform.parent = ButtonObjects[1].transform;
+            ButtonObjects[0].GetComponent<uiButtons>().Panel = this;
+            ButtonObjects[0].GetComponent<uiButtons>().Index = 0;
+            ButtonObjects[1].GetComponent<uiButtons>().Panel = this;
+            ButtonObjects[1].GetComponent<uiButtons>().Index = 1;
+        }
+    }
+    private void LoadData() {
+        for(int iii = 0; iii < 6; iii++) {
+            // The saved value minus one is the prefab number. For example, a saved 4 gives hilt03
+            // and TurretSprites[3]. A saved 0 gives -1 and removes the button.
+            int cutS = theDraw.DelePoint(StringPool.GetString75() + iii.ToString(), int.Parse(StringPool.GetString76())) - 1;
+            if(cutS == -1) {
+                Destroy(ButtonObjects[iii]);
+            }else {
+                ButtonObjects[iii].GetComponent<SpriteRenderer>().sprite = TurretSprites[cutS];
+                uiButtons tempbutton = ButtonObjects[iii].GetComponent<uiButtons>();
+                tempbutton.Panel = this;
+                tempbutton.Index = iii;
+                GameObject temphp = (GameObject)Instantiate(Resources.Load(StringPool.GetString74()), ButtonObjects[iii].transform.position, Quaternion.identity);
+                CostDisplays[iii] = temphp.GetComponent<number>();
+                CostDisplays[iii].A = ((GameObject)(Resources.Load("hilt" + cutS.ToString("00")))).GetComponent<theTools>().Price;
+                temphp.transform.parent = ButtonObjects[iii].transform;
+            }
+        }
+    }
+    public void NewClick(int index) {
+        Control.hz = false;
+        if(IsBuyMode) {
+            // Buying happens only while no tool is held in hr.A. Otherwise the click just clears
+            // hz.
+            if(Control.hr.A == null) {
+                if(Control.d >= CostDisplays[index].A) {
+                    int cut = theDraw.DelePoint(StringPool.GetString75() + index.ToString(), int.Parse(StringPool.GetString77())) - 1;
+                    GameObject temp = (GameObject)Instantiate(Resources.Load("hilt" + cut.ToString("00")), transform.position, Quaternion.identity);
+                    // The name becomes part of the saved-level key that theTools reads in Start.
+                    temp.name = cut.ToString(StringPool.GetString78());
+                    Control.hr.A = temp;
+                    Control.d -= CostDisplays[index].A;
+                    Control.DEBUG(true);
+                    audio.clip = BuySound;
+                    audio.Play();
+                }else {
+                    audio.clip = DenySound;
+                    audio.Play();
+                }
+                
+                // After every buy attempt, whether it succeeded or not, the panel moves off screen
+                // and b is hidden.
+                transform.position = new Vector3(-800, -240, 0);
+                Control.b.transform.localScale = Vector3.zero;
+            }
+        }
+        else if(IsUpgradeMode) {
+            if(index == 0) {
+                // Selling refunds SellValue and removes the tool.
+                Control.d += Control.hr.A.GetComponent<theTools>().SellValue;
+                Control.DEBUG(true);
+                Destroy(Control.hr.A);
+                Quaternion cloverRot = Quaternion.identity;
+                cloverRot.eulerAngles = new Vector3(0, 0, Random.Range(0, 360));
+                Instantiate(Resources.Load("clover"), transform.position, cloverRot);
+            }else if(index == 1) {
+                if(Control.hr.A.GetComponent<theTools>().UpgradeIndex <= 0) {
+                    audio.clip = DenySound;
+                    audio.Play();
+                }else {
+                    GameObject nextTool = (GameObject)Resources.Load("hilt" + Control.hr.A.GetComponent<theTools>().UpgradeIndex.ToString("00"));
+                    if(Control.d >= nextTool.GetComponent<theTools>().Price) {
+                        audio.clip = BuySound;
+                        audio.Play();
+                        // The replacement keeps the old name, so its saved level carries over. The
+                        // price charged is read from the new instance.
+                        nextTool = (GameObject)Instantiate(Resources.Load("hilt" + Control.hr.A.GetComponent<theTools>().UpgradeIndex.ToString("00")), Control.hr.transform.position, Quaternion.identity);
+                        nextTool.name = Control.hr.A.name;
+                        Destroy(Control.hr.A);
+                        Control.hr.A = nextTool;
+                        Control.d -= nextTool.GetComponent<theTools>().Price;
+                        Control.DEBUG(true);
+                    }else {
+                        audio.clip = DenySound;
+                        audio.Play();
+                    }
+                    
+                }
+            }
+            transform.position = new Vector3(-800, 240, 0);
+            Control.b.transform.localScale = Vector3.zero;
+        }
+    }
+    /// <summary>
+    /// A cost of -1 marks that no upgrade is available.
+    /// </summary>
+    public void upgrade(theTools tool) {
+        CostDisplays[0].A = tool.SellValue;
+        if(tool.UpgradeIndex == 0) {
+            CostDisplays[1].A = -1;
+        }else {
+            CostDisplays[1].A = ((GameObject)Resources.Load("hilt" + tool.UpgradeIndex.ToString("00"))).GetComponent<theTools>().Price;
+        }
+    }
+}
