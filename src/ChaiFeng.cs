@@ -46,11 +46,11 @@ public class ChaiFeng : MonoBehaviour
                 if (Physics.Raycast(this.transform.position + new Vector3(0, 0, -40), new Vector3(0, 0, 1f), out hit, 1000f, (int)dq))
                 {
                     theBoxes box = hit.collider.gameObject.GetComponent<theBoxes>();
-                    if (box != null && box.A != null && !box.A.name.Contains(dc.D()))
+                    if (box != null && box.click_obj != null && !box.click_obj.name.Contains(dc.D()))
                     {
                         GameObject.Instantiate(Resources.Load(dc.d()), this.transform.position, Quaternion.identity);
-                        Destroy(box.A);
-                        box.A = null;
+                        Destroy(box.click_obj);
+                        box.click_obj = null;
                         GameObject target = GameObject.Find(dc.E());
                         if (Vector3.Distance(target.transform.position, this.transform.position) < 100f)
                         {
@@ -83,13 +83,13 @@ public class ChaiFeng : MonoBehaviour
                 if (Physics.Raycast(this.transform.position + new Vector3(0, 0, -40), new Vector3(0, 0, 1f), out hit, 1000f, (int)dq))
                 {
                     theBoxes box = hit.collider.gameObject.GetComponent<theBoxes>();
-                    if (box != null && box.A != null && !box.A.name.Contains(dc.D()))
+                    if (box != null && box.click_obj != null && !box.click_obj.name.Contains(dc.D()))
                     {
                         // Sets the tool's na to 999 and keeps this effect alive until that tool is
                         // destroyed.
-                        box.A.GetComponent<theTools>().na = 999f;
+                        box.click_obj.GetComponent<theTools>().FireCooldown = 999f;
                         b = true;
-                        ds = box.A;
+                        ds = box.click_obj;
                     }
                     else
                     {

@@ -263,7 +263,7 @@ public class number : MonoBehaviour
             // Sprites 0-9 and 10-19 are two digit sets. The first set is used only when compare is
             // on and num is above mainControl.difficult. Example: 123 uses indices 1, 2, 3 or 11,
             // 12, 13. Only three digits are drawn, so values are expected to stay within 0..999.
-            if (num > mainControl.difficult)
+            if (num > mainControl.GY)
             {
                 digit1.sprite = numSpr[num/100];
                 digit2.sprite = numSpr[num / 10%10];
@@ -299,14 +299,14 @@ public static class payment
     {
         requestControl.enabled = false;
         requestMaps.enabled = false;
-        for (int i = 0; i < requestControl.EFlist.Count; i++)
+        for (int i = 0; i < requestControl.Sheeps.Count; i++)
         {
-            requestControl.EFlist[i].enabled = false;
+            requestControl.Sheeps[i].enabled = false;
         }
-        requestControl.EFlist.Clear();
-        UnityEngine.Object.Destroy(requestControl.buildMenu);
-        UnityEngine.Object.Destroy(requestControl.upgradeMenu);
-        UnityEngine.Object.Destroy(requestControl.boxCursor);
+        requestControl.Sheeps.Clear();
+        UnityEngine.Object.Destroy(requestControl.box);
+        UnityEngine.Object.Destroy(requestControl.allboxes);
+        UnityEngine.Object.Destroy(requestControl.allSheeps);
     }
     public static void payInfoSend(string payID, int num)
     {
@@ -572,7 +572,7 @@ public class SlowEffect : MonoBehaviour
     public int magicNum;
     void Update()
     {
-        if (magicControl.durationTime[magicNum] <= 0)
+        if (magicControl.lr[magicNum] <= 0)
             Destroy(this.gameObject);
     }
 }
@@ -700,7 +700,7 @@ public class theBoxes : MonoBehaviour
         BackControl = GameObject.Find(DwarvenString.DWARVEN).GetComponent<MainControl>();
         if (is_shuffle)
         {
-            BackControl.shuffle_list.Add(this.transform);
+            BackControl.createPositions.Add(this.transform);
             // Only whole quarter turns are used, so the box stays aligned to the grid.
             this.transform.Rotate(0, 0, UnityEngine.Random.Range(0, 4) * 90);
         }
@@ -727,50 +727,50 @@ public class theBoxes : MonoBehaviour
     {
         // down_key works as a toggle. A click while a menu is open closes the cursor and both
         // menus.
-        if (BackControl.down_key == true)
+        if (BackControl.isMyTurn == true)
         {
-            BackControl.down_key = false;
-            BackControl.boxCursor.transform.localScale = Vector3.zero;
-            BackControl.buildMenu.transform.localScale = Vector3.zero;
-            BackControl.upgradeMenu.transform.localScale = Vector3.zero;
+            BackControl.isMyTurn = false;
+            BackControl.allSheeps.transform.localScale = Vector3.zero;
+            BackControl.box.transform.localScale = Vector3.zero;
+            BackControl.allboxes.transform.localScale = Vector3.zero;
         }
         else
         {
-            BackControl.down_key = true;
+            BackControl.isMyTurn = true;
             if (tagger)
             {
-                BackControl.boxCursor.transform.localScale = Vector3.zero;
-                BackControl.buildMenu.transform.localScale = Vector3.zero;
-                BackControl.upgradeMenu.transform.localScale = Vector3.zero;
+                BackControl.allSheeps.transform.localScale = Vector3.zero;
+                BackControl.box.transform.localScale = Vector3.zero;
+                BackControl.allboxes.transform.localScale = Vector3.zero;
                 // Tagger boxes never keep a menu open, so down_key is reset immediately.
-                BackControl.down_key = false;
+                BackControl.isMyTurn = false;
             }
             else
             {
-                GameObject cursor = BackControl.boxCursor;
+                GameObject cursor = BackControl.allSheeps;
                 cursor.transform.position = transform.position;
                 // The cursor stays hidden unless one of the branches below sizes it. A click_obj
                 // whose name contains BACKS leaves it hidden.
                 cursor.transform.localScale = Vector3.zero;
                 Animator cursorAnim = cursor.GetComponent<Animator>();
                 cursorAnim.Play(DwarvenString.box_ui);
-                BackControl.buildMenu.transform.localScale = Vector3.zero;
-                BackControl.upgradeMenu.transform.localScale = Vector2.zero;
+                BackControl.box.transform.localScale = Vector3.zero;
+                BackControl.allboxes.transform.localScale = Vector2.zero;
                 // An empty slot opens the build menu, and a tool opens the upgrade menu sized by
                 // that tool's UI_size.
                 if (click_obj == null)
                 {
                     cursor.transform.localScale = new Vector3(160, 160, 1);
-                    BackControl.buildMenu.transform.position = cursor.transform.position;
-                    BackControl.buildMenu.transform.localScale = new Vector3(180, 180, 1);
+                    BackControl.box.transform.position = cursor.transform.position;
+                    BackControl.box.transform.localScale = new Vector3(180, 180, 1);
                 }
                 else if (!click_obj.name.Contains(DwarvenString.BACKS))
                 {
                     tool_control = click_obj.GetComponent<theTools>();
-                    cursor.transform.localScale = new Vector3(tool_control.UI_size, tool_control.UI_size, 1);
-                    BackControl.upgradeMenu.transform.position = cursor.transform.position;
-                    BackControl.upgradeMenu.transform.localScale = new Vector3(180, 180, 1);
-                    BackControl.upgradeMenu.GetComponent<theUI>().upgrade(click_obj.GetComponent<theTools>());
+                    cursor.transform.localScale = new Vector3(tool_control.Range, tool_control.Range, 1);
+                    BackControl.allboxes.transform.position = cursor.transform.position;
+                    BackControl.allboxes.transform.localScale = new Vector3(180, 180, 1);
+                    BackControl.allboxes.GetComponent<ShopPanel>().upgrade(click_obj.GetComponent<theTools>());
                 }
             }
         }

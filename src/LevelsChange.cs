@@ -211,7 +211,7 @@ public class LevelsChange : MonoBehaviour
     gl = 0;
     gm = 0;
     fa.Play();
-    theData.A = false;
+    theData.needLoad = false;
     // 初始化是否购买积分宝石
     if (theDraw.DelePoint(dc.aX(), int.Parse(dc.ax())) != 1) Destroy(GameObject.Find(dc.aY()));
     // The point total comes back later through updatePoints, so ge stays empty until the SDK
@@ -283,7 +283,7 @@ public class LevelsChange : MonoBehaviour
       gameObj.name = gk.ToString() + gj;
       gg = gameObj.GetComponent<theTools>();
       // Marks the instance as the menu preview, so it does not act as a tool in play.
-      gg.my = true;
+      gg.IsPreview = true;
       gameObj.transform.parent = es;
       // The scale is multiplied, so this relies on each new instance starting from the prefab
       // scale.
@@ -295,18 +295,18 @@ public class LevelsChange : MonoBehaviour
       eu[0].sprite = fx[level / 10 % 10];
       eu[0].enabled = level <= 9 ? false : true;
       eu[1].sprite = fx[level % 10];
-      eu[2].sprite = fx[gg.A / 10 % 10];
-      eu[2].enabled = gg.A <= 9 ? false : true;
-      eu[3].sprite = fx[gg.A % 10];
+      eu[2].sprite = fx[gg.MinDamage / 10 % 10];
+      eu[2].enabled = gg.MinDamage <= 9 ? false : true;
+      eu[3].sprite = fx[gg.MinDamage % 10];
       // Unlike the other tens digits this one has no % 10, so A + a of 100 or more would read past
       // the end of fx.
-      eu[4].sprite = fx[(gg.A + gg.a) / 10];
-      eu[4].enabled = gg.A + gg.a <= 9 ? false : true;
-      eu[5].sprite = fx[(gg.A + gg.a) % 10];
+      eu[4].sprite = fx[(gg.MinDamage + gg.MaxDamage) / 10];
+      eu[4].enabled = gg.MinDamage + gg.MaxDamage <= 9 ? false : true;
+      eu[5].sprite = fx[(gg.MinDamage + gg.MaxDamage) % 10];
       // The damage range grows with level: low grows 5% and high grows 8% per level. With A = 20,
       // a = 10 and level 5, low = (int)(20 * 1.25) = 25 and high = (int)(30 * 1.4) = 42.
-      int low = (int)(gg.A * (1 + 0.05f * level));
-      int high = (int)((gg.A + gg.a) * (1 + 0.08f * level));
+      int low = (int)(gg.MinDamage * (1 + 0.05f * level));
+      int high = (int)((gg.MinDamage + gg.MaxDamage) * (1 + 0.08f * level));
       eu[6].sprite = fx[low / 10 % 10];
       eu[6].enabled = low <= 9 ? false : true;
       eu[7].sprite = fx[low % 10];
@@ -329,19 +329,19 @@ public class LevelsChange : MonoBehaviour
       }
       // mr is shown as a percentage with two digits. 0.35 gives 35, and the units digit comes from
       // eu[11] (rate/10), so only the hundreds and tens of rate are drawn.
-      float rate = gg.mr * 100;
+      float rate = gg.FireInterval * 100;
       eu[10].sprite = fx[(int)rate / 100 % 10];
       eu[11].sprite = fx[(int)rate / 10 % 10];
-      eu[12].sprite = fx[gg.C / 100 % 10];
-      eu[13].sprite = fx[gg.C / 10 % 10];
-      eu[14].sprite = fx[gg.C % 10];
-      eu[15].sprite = fx[(int)gg.mq / 100 % 10];
-      eu[16].sprite = fx[(int)gg.mq / 10 % 10];
-      eu[17].sprite = fx[(int)gg.mq % 10];
-      eu[18].sprite = fx[gg.D / 100 % 10];
-      eu[18].enabled = gg.D <= 99 ? false : true;
-      eu[19].sprite = fx[gg.D / 10 % 10];
-      eu[20].sprite = fx[gg.D % 10];
+      eu[12].sprite = fx[gg.Price / 100 % 10];
+      eu[13].sprite = fx[gg.Price / 10 % 10];
+      eu[14].sprite = fx[gg.Price % 10];
+      eu[15].sprite = fx[(int)gg.Range / 100 % 10];
+      eu[16].sprite = fx[(int)gg.Range / 10 % 10];
+      eu[17].sprite = fx[(int)gg.Range % 10];
+      eu[18].sprite = fx[gg.SellValue / 100 % 10];
+      eu[18].enabled = gg.SellValue <= 99 ? false : true;
+      eu[19].sprite = fx[gg.SellValue / 10 % 10];
+      eu[20].sprite = fx[gg.SellValue % 10];
       // Equip markers are rebuilt from the six saved slots. Each slot holds tool index + 1, and 0
       // means empty.
       for (int index = 0; index < 12; index++) E[index].enabled = false;
@@ -858,37 +858,37 @@ public class LevelsChange : MonoBehaviour
           {
             StageInfo stage = info.collider.gameObject.GetComponent<StageInfo>();
             // A stage whose lc is 0 ignores taps.
-            if (stage.lc != 0)
+            if (stage.stageScore != 0)
             {
               gc = dc.bg() + (stage.gameObject).name;
-              g[0].sprite = fs[stage.ky / 1000 % 10];
-              g[0].enabled = stage.ky <= 999 ? false : true;
-              g[1].sprite = fs[stage.ky / 100 % 10];
-              g[1].enabled = stage.ky <= 99 ? false : true;
-              g[2].sprite = fs[stage.ky / 10 % 10];
-              g[2].enabled = stage.ky <= 9 ? false : true;
-              g[3].sprite = fs[stage.ky % 10];
+              g[0].sprite = fs[stage.infoValue3 / 1000 % 10];
+              g[0].enabled = stage.infoValue3 <= 999 ? false : true;
+              g[1].sprite = fs[stage.infoValue3 / 100 % 10];
+              g[1].enabled = stage.infoValue3 <= 99 ? false : true;
+              g[2].sprite = fs[stage.infoValue3 / 10 % 10];
+              g[2].enabled = stage.infoValue3 <= 9 ? false : true;
+              g[3].sprite = fs[stage.infoValue3 % 10];
               // The unlock cost is asked only when kx is 1 (coins) or 2 (gems) and the saved value
               // for this stage still equals the marker; otherwise the stage is treated as free.
-              if (stage.kx == 0 || int.Parse(gb) != theDraw.DelePoint(gc, int.Parse(dc.bH())))
+              if (stage.infoValue2 == 0 || int.Parse(gb) != theDraw.DelePoint(gc, int.Parse(dc.bH())))
               {
                 fp.localScale = Vector3.zero;
                 gx = int.Parse(gb);
                 gw = int.Parse(gb);
                 g[4].sprite = null;
               }
-              else if (stage.kx == 1)
+              else if (stage.infoValue2 == 1)
               {
                 fp.localScale = Vector3.one * 0.4f;
-                gw = stage.ky;
+                gw = stage.infoValue3;
                 gx = int.Parse(gb);
                 g[4].sprite = ff;
               }
-              else if (stage.kx == 2)
+              else if (stage.infoValue2 == 2)
               {
                 fp.localScale = Vector3.one * 0.4f;
                 gw = int.Parse(gb);
-                gx = stage.ky;
+                gx = stage.infoValue3;
                 g[4].sprite = fg;
               }
               b.position = Vector3.zero;
@@ -896,19 +896,19 @@ public class LevelsChange : MonoBehaviour
               gp = true;
               // The collider's object name is kept and later passed on as the stage to load.
               gs = name;
-              ey[0].sprite = stage.kw;
-              ey[1].sprite = stage.B;
-              ey[2].sprite = stage.b;
-              ey[3].sprite = stage.C;
-              ey[4].sprite = stage.c;
-              ey[5].sprite = stage.D;
-              ey[6].sprite = stage.d;
-              ey[7].sprite = stage.a;
-              ez[0].sprite = fs[stage.A / 100 % 10];
-              ez[0].enabled = stage.A <= 99 ? false : true;
-              ez[1].sprite = fs[stage.A / 10 % 10];
-              ez[1].enabled = stage.A <= 9 ? false : true;
-              ez[2].sprite = fs[stage.A % 10];
+              ey[0].sprite = stage.infoSprite1;
+              ey[1].sprite = stage.infoSprite2;
+              ey[2].sprite = stage.infoSprite3;
+              ey[3].sprite = stage.infoSprite4;
+              ey[4].sprite = stage.infoSprite5;
+              ey[5].sprite = stage.infoSprite6;
+              ey[6].sprite = stage.infoSprite7;
+              ey[7].sprite = stage.infoSprite8;
+              ez[0].sprite = fs[stage.infoValue / 100 % 10];
+              ez[0].enabled = stage.infoValue <= 99 ? false : true;
+              ez[1].sprite = fs[stage.infoValue / 10 % 10];
+              ez[1].enabled = stage.infoValue <= 9 ? false : true;
+              ez[2].sprite = fs[stage.infoValue % 10];
               int value = theDraw.DelePoint(dc.bh() + (info.collider.gameObject).name, int.Parse(dc.bI()));
               ez[3].sprite = fs[value / 100 % 10];
               ez[3].enabled = value <= 99 ? false : true;

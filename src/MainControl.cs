@@ -508,7 +508,7 @@ public class MainControl : MonoBehaviour {
 	{
 		if(killed)
 		{
-			int getSheep = sheep.point;
+			int getSheep = sheep.ly;
 			
 			GY += getSheep;
 			

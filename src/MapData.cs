@@ -93,13 +93,13 @@ public class MapData : MonoBehaviour {
 			theSheep GETTHESHEEP2 = newSheep.GetComponent<theSheep>();
 			
 			// SZ only affects sheep spawned after it changed.
-			GETTHESHEEP2.speed *= SZ;
+			GETTHESHEEP2.lp *= SZ;
 			
 			Battle.Sheeps.Add(GETTHESHEEP2);
 			
-			GETTHESHEEP2.MOV = new Vector3 ( 0 , 0 , Random.Range(0.0f, -2.0f) );
+			GETTHESHEEP2.mh = new Vector3 ( 0 , 0 , Random.Range(0.0f, -2.0f) );
 			
-			GETTHESHEEP2.path = sheepPath; 
+			GETTHESHEEP2.lo = sheepPath; 
 			
 			SheepIndex ++;
 			
@@ -122,19 +122,19 @@ public class MapData : MonoBehaviour {
 	
 	public void Score(int[] bag, int SheepCount, int SthCount)
 	{
-		score.B = Name;
-		score.a = WAPSReportOrRefresh;
-		score.A = TRI;
-		score.kb = SIC;
-		score.kd = goodsPoint;
-		score.C = ShowLevel;
+		score.playerKey = Name;
+		score.sheepKey = WAPSReportOrRefresh;
+		score.stageKey = TRI;
+		score.MaxTime = SIC;
+		score.MaxSheep = goodsPoint;
+		score.Stage = ShowLevel;
 		// Copies all 70 bag slots, 10 columns times 7 rows.
 		for(int i = 0; i < 70; i++)
 		{
-			score.ke[i] = bag[i];
+			score.iScore[i] = bag[i];
 		}
-		score.kc = SheepCount;
-		score.b = SthCount;
+		score.time = SheepCount;
+		score.sheepPs = SthCount;
 
         // The scene key is set before loading so the next scene can read it.
         PlayerPrefs.SetString(dc.B(), dc.u());

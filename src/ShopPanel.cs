@@ -28,7 +28,7 @@ public class ShopPanel : MonoBehaviour {
             CostDisplays = new number[2];
             GameObject temphp = (GameObject)Instantiate(Resources.Load(StringPool.GetString74()), ButtonObjects[0].transform.position, Quaternion.identity);
             CostDisplays[0] = temphp.GetComponent<number>();
-            CostDisplays[0].jx = false;
+            CostDisplays[0].compare = false;
             temphp.transform.parent = ButtonObjects[0].transform;
             GameObject tempe = (GameObject)Instantiate(Resources.Load(StringPool.GetString74()), ButtonObjects[1].transform.position, Quaternion.identity);
             CostDisplays[1] = tempe.GetComponent<number>();
@@ -53,24 +53,24 @@ public class ShopPanel : MonoBehaviour {
                 tempbutton.Index = iii;
                 GameObject temphp = (GameObject)Instantiate(Resources.Load(StringPool.GetString74()), ButtonObjects[iii].transform.position, Quaternion.identity);
                 CostDisplays[iii] = temphp.GetComponent<number>();
-                CostDisplays[iii].A = ((GameObject)(Resources.Load("hilt" + cutS.ToString("00")))).GetComponent<theTools>().Price;
+                CostDisplays[iii].num = ((GameObject)(Resources.Load("hilt" + cutS.ToString("00")))).GetComponent<theTools>().Price;
                 temphp.transform.parent = ButtonObjects[iii].transform;
             }
         }
     }
     public void NewClick(int index) {
-        Control.hz = false;
+        Control.isMyTurn = false;
         if(IsBuyMode) {
             // Buying happens only while no tool is held in hr.A. Otherwise the click just clears
             // hz.
-            if(Control.hr.A == null) {
-                if(Control.d >= CostDisplays[index].A) {
+            if(Control.bbox.click_obj == null) {
+                if(Control.GY >= CostDisplays[index].num) {
                     int cut = theDraw.DelePoint(StringPool.GetString75() + index.ToString(), int.Parse(StringPool.GetString77())) - 1;
                     GameObject temp = (GameObject)Instantiate(Resources.Load("hilt" + cut.ToString("00")), transform.position, Quaternion.identity);
                     // The name becomes part of the saved-level key that theTools reads in Start.
                     temp.name = cut.ToString(StringPool.GetString78());
-                    Control.hr.A = temp;
-                    Control.d -= CostDisplays[index].A;
+                    Control.bbox.click_obj = temp;
+                    Control.GY -= CostDisplays[index].num;
                     Control.DEBUG(true);
                     audio.clip = BuySound;
                     audio.Play();
@@ -82,34 +82,34 @@ public class ShopPanel : MonoBehaviour {
                 // After every buy attempt, whether it succeeded or not, the panel moves off screen
                 // and b is hidden.
                 transform.position = new Vector3(-800, -240, 0);
-                Control.b.transform.localScale = Vector3.zero;
+                Control.allSheeps.transform.localScale = Vector3.zero;
             }
         }
         else if(IsUpgradeMode) {
             if(index == 0) {
                 // Selling refunds SellValue and removes the tool.
-                Control.d += Control.hr.A.GetComponent<theTools>().SellValue;
+                Control.GY += Control.bbox.click_obj.GetComponent<theTools>().SellValue;
                 Control.DEBUG(true);
-                Destroy(Control.hr.A);
+                Destroy(Control.bbox.click_obj);
                 Quaternion cloverRot = Quaternion.identity;
                 cloverRot.eulerAngles = new Vector3(0, 0, Random.Range(0, 360));
                 Instantiate(Resources.Load("clover"), transform.position, cloverRot);
             }else if(index == 1) {
-                if(Control.hr.A.GetComponent<theTools>().UpgradeIndex <= 0) {
+                if(Control.bbox.click_obj.GetComponent<theTools>().UpgradeIndex <= 0) {
                     audio.clip = DenySound;
                     audio.Play();
                 }else {
-                    GameObject nextTool = (GameObject)Resources.Load("hilt" + Control.hr.A.GetComponent<theTools>().UpgradeIndex.ToString("00"));
-                    if(Control.d >= nextTool.GetComponent<theTools>().Price) {
+                    GameObject nextTool = (GameObject)Resources.Load("hilt" + Control.bbox.click_obj.GetComponent<theTools>().UpgradeIndex.ToString("00"));
+                    if(Control.GY >= nextTool.GetComponent<theTools>().Price) {
                         audio.clip = BuySound;
                         audio.Play();
                         // The replacement keeps the old name, so its saved level carries over. The
                         // price charged is read from the new instance.
-                        nextTool = (GameObject)Instantiate(Resources.Load("hilt" + Control.hr.A.GetComponent<theTools>().UpgradeIndex.ToString("00")), Control.hr.transform.position, Quaternion.identity);
-                        nextTool.name = Control.hr.A.name;
-                        Destroy(Control.hr.A);
-                        Control.hr.A = nextTool;
-                        Control.d -= nextTool.GetComponent<theTools>().Price;
+                        nextTool = (GameObject)Instantiate(Resources.Load("hilt" + Control.bbox.click_obj.GetComponent<theTools>().UpgradeIndex.ToString("00")), Control.bbox.transform.position, Quaternion.identity);
+                        nextTool.name = Control.bbox.click_obj.name;
+                        Destroy(Control.bbox.click_obj);
+                        Control.bbox.click_obj = nextTool;
+                        Control.GY -= nextTool.GetComponent<theTools>().Price;
                         Control.DEBUG(true);
                     }else {
                         audio.clip = DenySound;
@@ -119,18 +119,18 @@ public class ShopPanel : MonoBehaviour {
                 }
             }
             transform.position = new Vector3(-800, 240, 0);
-            Control.b.transform.localScale = Vector3.zero;
+            Control.allSheeps.transform.localScale = Vector3.zero;
         }
     }
     /// <summary>
     /// A cost of -1 marks that no upgrade is available.
     /// </summary>
     public void upgrade(theTools tool) {
-        CostDisplays[0].A = tool.SellValue;
+        CostDisplays[0].num = tool.SellValue;
         if(tool.UpgradeIndex == 0) {
-            CostDisplays[1].A = -1;
+            CostDisplays[1].num = -1;
         }else {
-            CostDisplays[1].A = ((GameObject)Resources.Load("hilt" + tool.UpgradeIndex.ToString("00"))).GetComponent<theTools>().Price;
+            CostDisplays[1].num = ((GameObject)Resources.Load("hilt" + tool.UpgradeIndex.ToString("00"))).GetComponent<theTools>().Price;
         }
     }
 }

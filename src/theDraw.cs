@@ -32,7 +32,7 @@ public static class theDraw {
 		string du = SystemInfo.deviceUniqueIdentifier;
 		// The stored device id must read back intact and match this device's identifier.
 		if (DelePoint (du, int.Parse (dc.cw())) != 1 || SpriteMesh.onDestroy (2, dc.cl()) != du)
-			score.c += num;
+			score.range += num;
 	}
 
 	public static void DrawPoint(string key, int num) {
@@ -47,7 +47,7 @@ public static class theDraw {
 		SpriteMesh.onCreat (1, theName (dc.DA()+key+dc.Da()), num * 13 - int.Parse (dc.DB()) + y, dc.Db());
 		SpriteMesh.onCreat (1, theName (dc.DC()+key+dc.Dc()), x - num * 103, dc.DD());
 		SpriteMesh.onCreat (1, theName (dc.Dd()+key+dc.DE()), -num * 17 + int.Parse (dc.DB()) - y, dc.De());
-		score.c += num;
+		score.range += num;
 	}
 
 	public static int DelePoint(string key, int num) {
@@ -62,7 +62,7 @@ public static class theDraw {
 		int p2x = int.Parse (SpriteMesh.onDestroy (1, theName (dc.DA()+key+dc.Da())));
 		int p3x = int.Parse (SpriteMesh.onDestroy (1, theName (dc.DC()+key+dc.Dc())));
 		int p3y = int.Parse (SpriteMesh.onDestroy (1, theName (dc.Dd()+key+dc.DE())));
-		score.c += num;
+		score.range += num;
 		// As written by DrawPoint, p1x - p3x is 103*num and -(p2x + p3y) is 4*num. For num 5 and x
 		// 100, p1x is 100 and p3x is -415, a difference of 515. Edited slots make the two
 		// quotients disagree.
@@ -79,11 +79,11 @@ public static class theDraw {
 		// The new total is clamped at zero. A stored 3 with num -5 saves 0.
 		int args = Mathf.Max (0, DelePoint (key, int.Parse (dc.DG())) + num);
 		DrawPoint (key, args);
-		score.c += num;
+		score.range += num;
 	}
 
 	public static bool PointColor(string key, int num) {
-		score.c += num;
+		score.range += num;
 		return SpriteMesh.onDestroy (0, theName (dc.cX()+key+dc.cx())) == dc.Dg() || 
 			SpriteMesh.onDestroy (0, theName (dc.cy()+key+dc.cZ())) == dc.Dg() || 
 				SpriteMesh.onDestroy (0, theName (dc.DA()+key+dc.Da())) == dc.Dg() || 

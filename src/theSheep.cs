@@ -96,7 +96,7 @@ public class theSheep: MonoBehaviour {
 		// Health scales with ll.ia: at ia 5, ls is 1.9 times its base value. b is the current
 		// health and ls the maximum.
 		ll = GameObject.Find(dc.K()).GetComponent<MainControl>();
-		ls *= 1f + ll.ia * 0.18f;
+		ls *= 1f + ll.start * 0.18f;
 		b = ls;
 		lr = new float[5] ;
 		me = ((GameObject)Instantiate(Resources.Load(dc.W()), new Vector3(-200f,0f,0f), Quaternion.identity)).GetComponent<HPshow>();
@@ -111,7 +111,7 @@ public class theSheep: MonoBehaviour {
                 theBoxes[] p = GameObject.Find(dc.w()).GetComponentsInChildren<theBoxes>();
                 for (int i = 0; i < p.Length; i++)
                 {
-                    if (!p[i].lg && !p[i].a)
+                    if (!p[i].tagger && !p[i].is_shuffle)
                         mo.Add(p[i]);
                 }
             }
@@ -124,7 +124,7 @@ public class theSheep: MonoBehaviour {
 			base.transform.Translate (mh);
 		} else if (!mi) {
 			d = 0f;
-			(GameObject.Find(dc.K()).GetComponent<MapData>()).iw ++;
+			(GameObject.Find(dc.K()).GetComponent<MapData>()).goodsPoint ++;
 		}
 	}
 
@@ -140,7 +140,7 @@ public class theSheep: MonoBehaviour {
 				e -= 2f;
 				GameObject obj = (GameObject)Instantiate(Resources.Load(dc.J()), base.transform.position + new Vector3(Random.Range(-50f, 50f), Random.Range(-50f, 50f), 0), Quaternion.identity);
 				obj.GetComponent<getPoint>().A = (10 + Mathf.Min(989, (int)f));
-				ll.d += (10 + Mathf.Min(989, (int)f));
+				ll.GY += (10 + Mathf.Min(989, (int)f));
 				f = f - Mathf.Min(989, (int)f);
 				ll.DEBUG(true);
 				audio.Play();
@@ -287,7 +287,7 @@ public class theSheep: MonoBehaviour {
 						GameObject obj = (GameObject)Instantiate(Resources.Load(dc.aa()), base.transform.position, Quaternion.identity);
 						obj.transform.localScale = base.transform.localScale;
 						obj.transform.parent = base.transform;
-						obj.GetComponent<SlowEffect>().A = this;
+						obj.GetComponent<SlowEffect>().magicControl = this;
 					}
 					lr [0] = Mathf.Max(lr [0], TypeTime);
 				} else if (damageType == 4) {
@@ -295,7 +295,7 @@ public class theSheep: MonoBehaviour {
 						GameObject obj = (GameObject)Instantiate(Resources.Load(dc.aB()), base.transform.position, Quaternion.identity);
 						obj.transform.localScale = base.transform.localScale;
 						obj.transform.parent = base.transform;
-						obj.GetComponent<SlowEffect>().A = this;
+						obj.GetComponent<SlowEffect>().magicControl = this;
 					}
 					lr [1] = Mathf.Max(lr [1], TypeTime);
 				} else if (damageType == 5) {
@@ -305,7 +305,7 @@ public class theSheep: MonoBehaviour {
 						GameObject obj = (GameObject)Instantiate(Resources.Load(dc.ab()), base.transform.position, Quaternion.identity);
 						obj.transform.localScale = base.transform.localScale * 1.5f;
 						obj.transform.parent = base.transform;
-						obj.GetComponent<SlowEffect>().A = this;
+						obj.GetComponent<SlowEffect>().magicControl = this;
 					}
 					lr [2] = Mathf.Max(lr [2], TypeTime);
 				} else if (damageType == 6) {
@@ -313,7 +313,7 @@ public class theSheep: MonoBehaviour {
 						GameObject obj = (GameObject)Instantiate(Resources.Load(dc.aC()), base.transform.position, Quaternion.identity);
 						obj.transform.localScale = base.transform.localScale * 1.2f;
 						obj.transform.parent = base.transform;
-						obj.GetComponent<SlowEffect>().A = this;
+						obj.GetComponent<SlowEffect>().magicControl = this;
 					}
 					lr [3] = Mathf.Max(lr [3], TypeTime);
 				} else if (damageType == 7) {
@@ -321,7 +321,7 @@ public class theSheep: MonoBehaviour {
 						GameObject obj = (GameObject)Instantiate(Resources.Load(dc.ac()), base.transform.position, Quaternion.identity);
 						obj.transform.localScale = base.transform.localScale * 1.2f;
 						obj.transform.parent = base.transform;
-						obj.GetComponent<SlowEffect>().A = this;
+						obj.GetComponent<SlowEffect>().magicControl = this;
 					}
 					lr [4] = Mathf.Max(lr [4], TypeTime);
 				}
@@ -367,7 +367,7 @@ public class theSheep: MonoBehaviour {
 		if (G) {
 			GameObject newObject = ((GameObject)Instantiate(Resources.Load(dc.aG()), base.transform.position, Quaternion.identity));
 			weaponDamage wd = newObject.GetComponent<weaponDamage>();
-			wd.nw *= 1f + ll.ia * 0.11f;
+			wd.Damage *= 1f + ll.start * 0.11f;
 		}
 	}
 
@@ -379,13 +379,13 @@ public class theSheep: MonoBehaviour {
 		for (int i=0; i<10; ++i) {
 			// Each slot's weight is its table entry plus e squared, where e falls by one per slot.
 			// At ib 0, slot 0 adds 25 and slots from 5 up add 0.
-			int e = Mathf.Max(5 + ll.ib - i, 0);
+			int e = Mathf.Max(5 + ll.start1 - i, 0);
 			sum1 += mb[i] + e * e;
 			sum2 += mc[i] + e * e;
 		}
 		int r1 = Random.Range(0, sum1), r2 = Random.Range(0, sum2);
 		for (int i=0; i<10; ++i) {
-			int e = Mathf.Max(5 + ll.ib - i, 0);
+			int e = Mathf.Max(5 + ll.start1 - i, 0);
 			// A roll of 0 skips that table. Both tables are walked together, and whichever table's
 			// roll lands first gives the item.
 			if (r1 != 0) {
@@ -394,9 +394,9 @@ public class theSheep: MonoBehaviour {
 				else {
 					// Items are indexed as category*10 + slot, so lz and ma select blocks of ten
 					// in ip and iq.
-					ll.ip[lz*10 + i] ++;
+					ll.bag[lz*10 + i] ++;
 					GameObject Obj = (GameObject)Instantiate(Resources.Load(dc.j()), base.transform.position, Quaternion.identity);
-					Obj.GetComponentInChildren<SpriteRenderer>().sprite = ll.iq[lz*10 + i];
+					Obj.GetComponentInChildren<SpriteRenderer>().sprite = ll.goods[lz*10 + i];
 					return;
 				}
 			}
@@ -404,9 +404,9 @@ public class theSheep: MonoBehaviour {
 				if (r2 > mc[i] + e * e)
 					r2 -= mc[i] + e * e;
 				else {
-					ll.ip[ma*10 + i] ++;
+					ll.bag[ma*10 + i] ++;
 					GameObject Obj = (GameObject)Instantiate(Resources.Load(dc.j()), base.transform.position, Quaternion.identity);
-					Obj.GetComponentInChildren<SpriteRenderer>().sprite = ll.iq[ma*10 + i];
+					Obj.GetComponentInChildren<SpriteRenderer>().sprite = ll.goods[ma*10 + i];
 					return;
 				}
 			}

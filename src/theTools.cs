@@ -155,7 +155,7 @@ public class theTools : MonoBehaviour {
                     // The upper bound grows with Level, because the random part rounds to a value
                     // in 0..Level.
                     int cutgetPoint = Random.Range(int.Parse(StringPool.GetString30()), (int)(Random.value * Level + 0.5f) + int.Parse(StringPool.GetString70()));
-                    Control.d += cutgetPoint;
+                    Control.GY += cutgetPoint;
                     // d is re-stored after every change to it, here and in ShopPanel.
                     Control.DEBUG(true);
                     GameObject getPoints = (GameObject)Instantiate(Resources.Load(StringPool.GetString18()), transform.position + new Vector3(0, 40, 0), Quaternion.identity);
@@ -237,25 +237,25 @@ public class theTools : MonoBehaviour {
     /// </summary>
     private void Aiming() {
         Target = null;
-        int countSheep = Control.hx.Count;
+        int countSheep = Control.Sheeps.Count;
         int i;
-        if(Control.hw != null) {
-            Vector3 pperson = Control.hw.gameObject.transform.position;
-            Vector3 temp = new Vector3(pperson.x, Control.hw.gameObject.transform.position.y, 0f);
+        if(Control.sheep != null) {
+            Vector3 pperson = Control.sheep.gameObject.transform.position;
+            Vector3 temp = new Vector3(pperson.x, Control.sheep.gameObject.transform.position.y, 0f);
             if(Vector3.Distance(temp, transform.position) <= Range) {
-                Target = Control.hw;
+                Target = Control.sheep;
                 return;
             }
         } 
         
         if(countSheep > 0) {
             for(i = 0; i < countSheep; i++) {
-                if(Target == null && Vector3.Distance(Control.hx[i].gameObject.transform.position, transform.position) < Range) {
-                    Target = Control.hx[i];
+                if(Target == null && Vector3.Distance(Control.Sheeps[i].gameObject.transform.position, transform.position) < Range) {
+                    Target = Control.Sheeps[i];
                     continue;
                 }
-                if(Target != null && Control.hx[i].E > Target.E && Vector3.Distance(Control.hx[i].gameObject.transform.position, transform.position) < Range) {
-                    Target = Control.hx[i];
+                if(Target != null && Control.Sheeps[i].E > Target.E && Vector3.Distance(Control.Sheeps[i].gameObject.transform.position, transform.position) < Range) {
+                    Target = Control.Sheeps[i];
                 }
             }
         }

@@ -1,0 +1,63 @@
+// Names and numbers that the scenes share: scene names, saved keys, prefab paths, animation
+// states and the numbers that are read back from them.
+public static class DwarvenString
+{
+	public static string DATA = "Stage";
+	public static string STAGE_SCORE = "STAGE_SCORE";
+	public static string TIME = "TIME";
+	public static string SHEEP_COUNT = "SHEEP_COUNT";
+	public static string AGAIN = "AGAIN";
+	public static string BACK_ICON = "BACK_ICON";
+	public static string BACKS = "BACKS";
+	public static string BONUS_POINT = "BONUS_POINT";
+	public static string BONUS_SHEEP = "BONUS_SHEEP";
+	public static string box_ui = "box_ui";
+	public static string clearInit = "1";
+	public static string CUP_COUNT = "5";
+	public static string CUP_EFFECT = "CUP_EFFECT";
+	public static string DWARVEN = "MainControl";
+	public static string DWARVEN_POINT = "DWARVEN_POINT";
+	public static string DWARVEN_SCENE = "loadingScenes";
+	public static string FLOWER_OPEN = "FLOWER_OPEN";
+	public static string HALO0_COUNT = "1";
+	public static string HALO1_COUNT = "2";
+	public static string HALO2_COUNT = "3";
+	public static string HALO3_COUNT = "4";
+	public static string HALO_EFFECT0 = "HALO_EFFECT0";
+	public static string HALO_EFFECT1 = "HALO_EFFECT1";
+	public static string HALO_EFFECT2 = "HALO_EFFECT2";
+	public static string HALO_EFFECT3 = "HALO_EFFECT3";
+	public static string HELP = "HELP";
+	public static string HELP_BACK = "HELP_BACK";
+	public static string ItemCount = "0";
+	public static string itemInit = "0";
+	public static string LAST_GAME_DATE = "LAST_GAME_DATE";
+	public static string LAST_GAME_TIME = "LAST_GAME_TIME";
+	public static string LAST_RIGISTER_DATE = "LAST_RIGISTER_DATE";
+	public static string LAST_RIGISTER_TIME = "LAST_RIGISTER_TIME";
+	public static string LOCK_EFFECT = "LOCK_EFFECT";
+	public static string MENU_FENCE = "MENU_FENCE";
+	public static string MENU_POP = "MENU_POP";
+	public static string NEXT = "NEXT";
+	public static string NEXT_NAME = "NEXT_NAME";
+	public static string NUMBER = "NUMBER";
+	public static string NUMBER_FORMAT = "00";
+	public static string PAY_FAILD = "PAY_FAILD";
+	public static string PAY_OK = "PAY_OK";
+	public static string SAVE = "SAVE";
+	public static string score = "score";
+	public static string sheepCount = "0";
+	public static string SOUND = "volume";
+	public static string SPECIAL_KEY = "SPECIAL_KEY";
+	public static string STAGE_NAME = "nextScenes";
+	public static string STAGE_START = "STAGE_START";
+	public static string StageScore = "0";
+	public static string stageTime = "0";
+	public static string TOTALSCORE = "TOTALSCORE";
+	public static string VIP = "VIP";
+	public static string YEAR_FORMAT = "0000";
+	public static string zero = "0";
+	public static string STAGE_CLEAR = STAGE_SCORE + DATA;
+	public static string TIME_POINT = TIME + DATA;
+	public static string StageCount = SHEEP_COUNT + DATA;
+}
