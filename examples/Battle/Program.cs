@@ -19,7 +19,7 @@ public static class Program
 		Host.Step();
 		Console.WriteLine("bought " + (b.boxes[0].click_obj == null ? "nothing" : "tool " + b.boxes[0].click_obj.name) + ", coins left " + b.control.GY);
 
-		Host.Run(120, 1 / 30f, () => PlayerPrefs.GetString(dc.B()) == dc.u());
+		Host.Run(120, 1 / 31f, () => PlayerPrefs.GetString(dc.B()) == dc.u());
 		Console.WriteLine("sheep spawned " + b.map.SheepIndex + " of " + b.map.SIC + ", killed " + b.control.SheepCount + ", escaped " + b.control.Skill);
 		Console.WriteLine("coins " + b.control.GY + ", scene asked for: " + Host.LevelAsked + " then " + PlayerPrefs.GetString(dc.B()));
 		Console.WriteLine("score: killed " + score.time + " of " + score.MaxTime + ", broken " + score.sheepPs + " of " + score.MaxSheep + ", stage " + score.Stage + ", map " + score.playerKey + ", next " + score.stageKey);

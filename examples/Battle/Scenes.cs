@@ -65,7 +65,7 @@ public static class Scenes
 		Host.Click((world.x + width / 2) * Screen.width / width, (world.y + height / 2) * Screen.height / height);
 	}
 
-	/// <summary>The prefabs that the battle's scripts load: a sheep type, two tools and their bullet, and the small displays.</summary>
+	/// <summary>The prefabs that the battle's scripts load: a sheep type, two tools and their bullet, slow and blast effects, and the small displays.</summary>
 	public static void BattlePrefabs()
 	{
 		GameObject sheep = Host.Prefab(dc.a() + 1.ToString(dc.U()));
@@ -93,6 +93,17 @@ public static class Scenes
 		weaponDamage w = bullet.AddComponent<weaponDamage>();
 		w.Speed = 900;
 		w.Lifetime = 2;
+
+		string[] slows = { dc.aa(), dc.aB(), dc.ab(), dc.aC(), dc.ac() };
+		for (int k = 0; k < slows.Length; k++) Host.Prefab(slows[k]).AddComponent<SlowEffect>().magicNum = k;
+		GameObject blast = Host.Prefab(dc.aG());
+		Box(blast, 200, 200, true);
+		blast.AddComponent<Animator>();
+		blast.AddComponent<AudioSource>();
+		weaponDamage wave = blast.AddComponent<weaponDamage>();
+		wave.Damage = 20;
+		wave.IsPiercing = true;
+		wave.Lifetime = 0.5f;
 
 		Host.Prefab(dc.W()).AddComponent<HPshow>().ei = Sprites(4);
 		Host.Prefab(dc.J()).AddComponent<getPoint>().ed = Sprites(10);
