@@ -53,7 +53,7 @@ public class theTools : MonoBehaviour {
     public int[] Offsets;
 
     void Start () {
-        Control = GameObject.Find("MainControl").GetComponent<MainControl>();
+        if (IsPreview == false) Control = GameObject.Find("MainControl").GetComponent<MainControl>();
         // This delays the first shot by at least half a second after placement.
         FireCooldown += 0.5f;
         animator = GetComponent<Animator>();
