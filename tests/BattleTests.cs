@@ -21,12 +21,6 @@ public class BattleTests
 		return b;
 	}
 
-	static void Tap(Vector3 world)
-	{
-		Scenes.Tap(world);
-		Host.Step();
-	}
-
 	// Frames of 1/31 s: with 1/30 s a sheep can land exactly on a waypoint before its distance count runs out, and stop there.
 	static void RunUntil(System.Func<bool> until, float seconds = 40) { Host.Run(seconds, 1 / 31f, until); }
 
@@ -39,8 +33,8 @@ public class BattleTests
 
 	static theTools Buy(Scenes.Battle b, int box)
 	{
-		Tap(b.boxes[box].transform.position);
-		Tap(b.buy.ButtonObjects[0].transform.position);
+		Scenes.Tap(b.boxes[box].transform.position);
+		Scenes.Tap(b.buy.ButtonObjects[0].transform.position);
 		Host.Step();
 		return b.boxes[box].click_obj.GetComponent<theTools>();
 	}
@@ -104,13 +98,13 @@ public class BattleTests
 	{
 		Scenes.Battle b = Round(new[] { "00010101" });
 		theBoxes box = b.boxes[0];
-		Tap(box.transform.position);
+		Scenes.Tap(box.transform.position);
 		Assert.Equal(box.transform.position, b.buy.transform.position);
 		Assert.Equal(180, b.buy.transform.localScale.x);
 		Assert.Equal(160, b.cursor.transform.localScale.x);
 		Assert.Equal(30, b.buy.CostDisplays[0].num);
 
-		Tap(b.buy.ButtonObjects[0].transform.position);
+		Scenes.Tap(b.buy.ButtonObjects[0].transform.position);
 		theTools tool = box.click_obj.GetComponent<theTools>();
 		Assert.Equal("00", tool.name);
 		Assert.Equal(box.transform.position, tool.transform.position);
@@ -119,12 +113,12 @@ public class BattleTests
 		Assert.Equal(new Vector3(-800, -240, 0), b.buy.transform.position);
 
 		// A placed tool opens the upgrade panel, the cursor sized by its range.
-		Tap(box.transform.position);
+		Scenes.Tap(box.transform.position);
 		Assert.Equal(300, b.cursor.transform.localScale.x);
 		Assert.Equal(box.transform.position, b.upgrade.transform.position);
 		Assert.Equal(15, b.upgrade.CostDisplays[0].num);
 		Assert.Equal(60, b.upgrade.CostDisplays[1].num);
-		Tap(b.upgrade.ButtonObjects[1].transform.position);
+		Scenes.Tap(b.upgrade.ButtonObjects[1].transform.position);
 		Host.Step();
 		theTools next = box.click_obj.GetComponent<theTools>();
 		Assert.True(tool == null);
@@ -133,13 +127,13 @@ public class BattleTests
 		Assert.Equal(10, b.control.GY);
 
 		// The last tool of the chain is not upgraded; selling refunds its value.
-		Tap(box.transform.position);
+		Scenes.Tap(box.transform.position);
 		Assert.Equal(-1, b.upgrade.CostDisplays[1].num);
-		Tap(b.upgrade.ButtonObjects[1].transform.position);
+		Scenes.Tap(b.upgrade.ButtonObjects[1].transform.position);
 		Assert.Same(b.upgrade.DenySound, b.upgrade.audio.clip);
 		Assert.Equal(10, b.control.GY);
-		Tap(box.transform.position);
-		Tap(b.upgrade.ButtonObjects[0].transform.position);
+		Scenes.Tap(box.transform.position);
+		Scenes.Tap(b.upgrade.ButtonObjects[0].transform.position);
 		Host.Step();
 		Assert.Equal(50, b.control.GY);
 		Assert.True(box.click_obj == null);
@@ -158,8 +152,8 @@ public class BattleTests
 		Assert.Same(b.buy.CostDisplays[0].numSpr[3], tens.sprite);
 
 		// Too few coins: the deny sound, and no tool.
-		Tap(b.boxes[1].transform.position);
-		Tap(b.buy.ButtonObjects[0].transform.position);
+		Scenes.Tap(b.boxes[1].transform.position);
+		Scenes.Tap(b.buy.ButtonObjects[0].transform.position);
 		Assert.Same(b.buy.DenySound, b.buy.audio.clip);
 		Assert.True(b.boxes[1].click_obj == null);
 		Assert.Equal(10, b.control.GY);
@@ -182,7 +176,7 @@ public class BattleTests
 		Host.Step();
 		Assert.Same(first, tool.Target);
 
-		Tap(second.transform.position);
+		Scenes.Tap(second.transform.position);
 		Assert.Same(second, b.control.sheep);
 		Assert.InRange(b.aim.transform.position.x - second.transform.position.x, -5, 0);
 		Assert.Same(second, tool.Target);
@@ -276,7 +270,7 @@ public class BattleTests
 		MagicBox magic = hit.collider.GetComponent<MagicBox>();
 		Assert.StartsWith(dc.H(), magic.name);
 		int coins = b.control.GY;
-		Tap(magic.transform.position);
+		Scenes.Tap(magic.transform.position);
 		int got = b.control.GY - coins;
 		Assert.True(got >= 20 && got < 50 && b.control.bag.Sum() == 0 || got == 0 && b.control.bag.Sum() == 1);
 		Host.Run(2);
@@ -287,25 +281,25 @@ public class BattleTests
 	public void ControlsPauseSpeedSoundSelectRestartAndExit()
 	{
 		Scenes.Battle b = Round(new[] { "00010101" });
-		Tap(b.buttons[dc.p()].transform.position);
-		Tap(b.boxes[0].transform.position);
+		Scenes.Tap(b.buttons[dc.p()].transform.position);
+		Scenes.Tap(b.boxes[0].transform.position);
 		Assert.Equal(new Vector3(-800, -240, 0), b.buy.transform.position);
 		Assert.False(b.control.isMyTurn);
-		Tap(b.buttons[dc.p()].transform.position);
-		Tap(b.boxes[0].transform.position);
+		Scenes.Tap(b.buttons[dc.p()].transform.position);
+		Scenes.Tap(b.boxes[0].transform.position);
 		Assert.True(b.control.isMyTurn);
 
 		string[] speeds = { dc.r(), dc.S(), dc.s(), dc.T() };
 		float[] scales = { 0, 0.6f, 1.2f, 2.4f };
 		for (int i = 0; i < 4; i++)
 		{
-			Tap(b.buttons[speeds[i]].transform.position);
+			Scenes.Tap(b.buttons[speeds[i]].transform.position);
 			Host.Step();
 			Assert.Equal(scales[i], Time.timeScale, 3);
 			Assert.Equal(b.buttons[speeds[i]].transform.position, b.stop.transform.position);
 		}
 
-		Tap(b.buttons[dc.R()].transform.position);
+		Scenes.Tap(b.buttons[dc.R()].transform.position);
 		Host.Step();
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Equal(0, PlayerPrefs.GetFloat(DwarvenString.SOUND));
@@ -319,15 +313,15 @@ public class BattleTests
 		Assert.False(b.control.numer[7].enabled);
 
 		theSheep s = Spawn(b, 1);
-		Tap(s.transform.position);
+		Scenes.Tap(s.transform.position);
 		Assert.Same(s, b.control.sheep);
-		Tap(s.transform.position);
+		Scenes.Tap(s.transform.position);
 		Assert.True(b.control.sheep == null);
 		Assert.Equal(new Vector3(-200, -200, 0), b.aim.transform.position);
 
-		Tap(b.buttons[dc.Q()].transform.position);
+		Scenes.Tap(b.buttons[dc.Q()].transform.position);
 		Assert.Equal("0", Host.LevelAsked);
-		Tap(b.buttons[dc.q()].transform.position);
+		Scenes.Tap(b.buttons[dc.q()].transform.position);
 		Assert.Equal(DwarvenString.DWARVEN_SCENE, Host.LevelAsked);
 		Assert.Equal(DwarvenString.STAGE_START, PlayerPrefs.GetString(DwarvenString.STAGE_NAME));
 	}

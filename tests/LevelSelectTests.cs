@@ -135,7 +135,6 @@ public class LevelSelectTests
 	static GameObject Tap(GameObject go)
 	{
 		Scenes.TapCentred(go.transform.position);
-		Host.Step();
 		return go;
 	}
 

@@ -15,11 +15,10 @@ public class ScenesTests
 		return go;
 	}
 
-	/// <summary>A click on this object for the scenes centred on the origin, then one frame.</summary>
+	/// <summary>A click on this object for the scenes centred on the origin, and its frame.</summary>
 	static void Tap(GameObject go)
 	{
 		Scenes.TapCentred(go.transform.position);
-		Host.Step();
 	}
 
 	static MenuBottons Menu()
@@ -374,7 +373,6 @@ public class ScenesTests
 		Host.Run(6);
 		Assert.Equal(dc.ba(), PlayerPrefs.GetString(dc.B()));
 		Scenes.TapCentred(creature.transform.position, 1066, 600);
-		Host.Step();
 		Assert.Equal(1, cry.plays);
 		Assert.False(creature.GetComponent<BoxCollider>().enabled);
 		Host.Run(4);

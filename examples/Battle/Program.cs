@@ -14,9 +14,7 @@ public static class Program
 		Scenes.StartRound(b);
 
 		Scenes.Tap(b.boxes[0].transform.position);
-		Host.Step();
 		Scenes.Tap(b.buy.ButtonObjects[0].transform.position);
-		Host.Step();
 		Console.WriteLine("bought " + (b.boxes[0].click_obj == null ? "nothing" : "tool " + b.boxes[0].click_obj.name) + ", coins left " + b.control.GY);
 
 		Host.Run(120, 1 / 31f, () => PlayerPrefs.GetString(dc.B()) == dc.u());

@@ -53,16 +53,18 @@ public static class Scenes
 		return box;
 	}
 
-	/// <summary>A screen point that the battle's select() maps onto this world point.</summary>
+	/// <summary>A click at the screen point that the battle's select() maps onto this world point, and the frame that reads it.</summary>
 	public static void Tap(Vector3 world)
 	{
 		Host.Click(world.x * Screen.width / 1280f, world.y * Screen.height / 720f);
+		Host.Step();
 	}
 
-	/// <summary>A screen point for the scenes that centre their world on the origin (menu, level select, score, ending).</summary>
+	/// <summary>The same for the scenes that centre their world on the origin (menu, level select, score, ending).</summary>
 	public static void TapCentred(Vector3 world, float width = 1280, float height = 720)
 	{
 		Host.Click((world.x + width / 2) * Screen.width / width, (world.y + height / 2) * Screen.height / height);
+		Host.Step();
 	}
 
 	/// <summary>The prefabs that the battle's scripts load: a sheep type, two tools and their bullet, slow and blast effects, and the small displays.</summary>
