@@ -298,9 +298,7 @@ public class LevelsChange : MonoBehaviour
       eu[2].sprite = fx[gg.MinDamage / 10 % 10];
       eu[2].enabled = gg.MinDamage <= 9 ? false : true;
       eu[3].sprite = fx[gg.MinDamage % 10];
-      // Unlike the other tens digits this one has no % 10, so A + a of 100 or more would read past
-      // the end of fx.
-      eu[4].sprite = fx[(gg.MinDamage + gg.MaxDamage) / 10];
+      eu[4].sprite = fx[(gg.MinDamage + gg.MaxDamage) / 10 % 10];
       eu[4].enabled = gg.MinDamage + gg.MaxDamage <= 9 ? false : true;
       eu[5].sprite = fx[(gg.MinDamage + gg.MaxDamage) % 10];
       // The damage range grows with level: low grows 5% and high grows 8% per level. With A = 20,

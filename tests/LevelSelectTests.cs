@@ -301,6 +301,13 @@ public class LevelSelectTests
 		Assert.Equal("210", l.gg.name);
 		Assert.Equal("130", Num(l.fx, l.eu, 12, 3));
 		Assert.Equal(l.ev[0].position.y + 10, l.ev[1].position.y);
+
+		// A damage of 100 or more shows its last two digits.
+		theTools strong = ((GameObject)Resources.Load(dc.aH() + "105")).GetComponent<theTools>();
+		strong.MinDamage = 47;
+		strong.MaxDamage = 58;
+		Tap(Tool(5));
+		Assert.Equal("4705", Num(l.fx, l.eu, 2, 4));
 	}
 
 	[Fact]
