@@ -193,6 +193,13 @@ public class BattleTests
 		// With the chosen sheep gone, the tool takes the other one.
 		Host.Step();
 		Assert.Same(first, tool.Target);
+		// A tool that shoots at its target puts the bullet on the sheep, which it hurts in the next frame.
+		tool.ShootAtTarget = true;
+		Host.Step();
+		RunUntil(() => tool.FireCooldown == tool.FireInterval, 1);
+		float health = first.b;
+		Host.Step();
+		Assert.True(first.b < health);
 	}
 
 	[Fact]

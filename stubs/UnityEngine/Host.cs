@@ -58,8 +58,8 @@ namespace UnityEngine
         public static List<string> Labels { get { return GUI.labels; } }
 
         /// <summary>
-        /// One frame of this many unscaled seconds: Start for scripts that have not started, Update,
-        /// trigger contacts, coroutines, OnGUI, then what was destroyed goes.
+        /// One frame of this many unscaled seconds: Start for scripts that have not started, trigger
+        /// contacts, Update, coroutines, OnGUI, then what was destroyed goes.
         /// </summary>
         public static void Step(float seconds = 1 / 60f)
         {
@@ -73,9 +73,9 @@ namespace UnityEngine
                 b.started = true;
                 Scene.Call(b, "Start");
             }
+            Triggers();
             foreach (MonoBehaviour b in Scene.Behaviours())
                 if (b.started && b.enabled && b.gameObject.live && !b.destroyed) Scene.Call(b, "Update");
-            Triggers();
             Scene.StepCoroutines();
             foreach (MonoBehaviour b in Scene.Behaviours()) Scene.Call(b, "OnGUI");
             Scene.EndOfFrame();
