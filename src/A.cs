@@ -26,7 +26,7 @@ public class canUP : MonoBehaviour
     {
         // Removes this marker once its tool is gone or the threshold is set to -1.
         if (this.A == null || this.dm == -1) Object.Destroy(this.gameObject);
-        // Visible only while the control's d value has reached this marker's threshold dm.
+        // Visible only while the control's GY value has reached this marker's threshold dm.
         spriteRenderer.enabled = (this.dl.GY >= this.dm);
     }
 }

@@ -85,7 +85,7 @@ public class ChaiFeng : MonoBehaviour
                     theBoxes box = hit.collider.gameObject.GetComponent<theBoxes>();
                     if (box != null && box.click_obj != null && !box.click_obj.name.Contains(dc.D()))
                     {
-                        // Sets the tool's na to 999 and keeps this effect alive until that tool is
+                        // Sets the tool's FireCooldown to 999 and keeps this effect alive until that tool is
                         // destroyed.
                         box.click_obj.GetComponent<theTools>().FireCooldown = 999f;
                         b = true;

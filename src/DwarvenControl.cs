@@ -261,7 +261,7 @@ public class number : MonoBehaviour
         if (compare == true)
         {
             // Sprites 0-9 and 10-19 are two digit sets. The first set is used only when compare is
-            // on and num is above mainControl.difficult. Example: 123 uses indices 1, 2, 3 or 11,
+            // on and num is above mainControl.GY. Example: 123 uses indices 1, 2, 3 or 11,
             // 12, 13. Only three digits are drawn, so values are expected to stay within 0..999.
             if (num > mainControl.GY)
             {
@@ -291,7 +291,7 @@ public static class payment
     public static theSheep requestsheep;
     public static Animator requestBackAnim;
     /// <summary>
-    /// Shuts down the game controller, the map and every entry of EFlist, then destroys the build,
+    /// Shuts down the game controller, the map and every entry of Sheeps, then destroys the build,
     /// upgrade and cursor objects. All four static fields must be set before any payment callback
     /// runs.
     /// </summary>
@@ -725,7 +725,7 @@ public class theBoxes : MonoBehaviour
     
     public void click()
     {
-        // down_key works as a toggle. A click while a menu is open closes the cursor and both
+        // isMyTurn works as a toggle. A click while a menu is open closes the cursor and both
         // menus.
         if (BackControl.isMyTurn == true)
         {
@@ -742,7 +742,7 @@ public class theBoxes : MonoBehaviour
                 BackControl.allSheeps.transform.localScale = Vector3.zero;
                 BackControl.box.transform.localScale = Vector3.zero;
                 BackControl.allboxes.transform.localScale = Vector3.zero;
-                // Tagger boxes never keep a menu open, so down_key is reset immediately.
+                // Tagger boxes never keep a menu open, so isMyTurn is reset immediately.
                 BackControl.isMyTurn = false;
             }
             else
@@ -757,7 +757,7 @@ public class theBoxes : MonoBehaviour
                 BackControl.box.transform.localScale = Vector3.zero;
                 BackControl.allboxes.transform.localScale = Vector2.zero;
                 // An empty slot opens the build menu, and a tool opens the upgrade menu sized by
-                // that tool's UI_size.
+                // that tool's Range.
                 if (click_obj == null)
                 {
                     cursor.transform.localScale = new Vector3(160, 160, 1);

@@ -301,8 +301,8 @@ public class LevelsChange : MonoBehaviour
       eu[4].sprite = fx[(gg.MinDamage + gg.MaxDamage) / 10 % 10];
       eu[4].enabled = gg.MinDamage + gg.MaxDamage <= 9 ? false : true;
       eu[5].sprite = fx[(gg.MinDamage + gg.MaxDamage) % 10];
-      // The damage range grows with level: low grows 5% and high grows 8% per level. With A = 20,
-      // a = 10 and level 5, low = (int)(20 * 1.25) = 25 and high = (int)(30 * 1.4) = 42.
+      // The damage range grows with level: low grows 5% and high grows 8% per level. With MinDamage = 20,
+      // MaxDamage = 10 and level 5, low = (int)(20 * 1.25) = 25 and high = (int)(30 * 1.4) = 42.
       int low = (int)(gg.MinDamage * (1 + 0.05f * level));
       int high = (int)((gg.MinDamage + gg.MaxDamage) * (1 + 0.08f * level));
       eu[6].sprite = fx[low / 10 % 10];
@@ -325,7 +325,7 @@ public class LevelsChange : MonoBehaviour
         eu[8].enabled = false;
         eu[9].enabled = false;
       }
-      // mr is shown as a percentage with two digits. 0.35 gives 35, and the units digit comes from
+      // FireInterval is shown as a percentage with two digits. 0.35 gives 35, and the units digit comes from
       // eu[11] (rate/10), so only the hundreds and tens of rate are drawn.
       float rate = gg.FireInterval * 100;
       eu[10].sprite = fx[(int)rate / 100 % 10];
@@ -855,7 +855,7 @@ public class LevelsChange : MonoBehaviour
           else
           {
             StageInfo stage = info.collider.gameObject.GetComponent<StageInfo>();
-            // A stage whose lc is 0 ignores taps.
+            // A stage whose stageScore is 0 ignores taps.
             if (stage.stageScore != 0)
             {
               gc = dc.bg() + (stage.gameObject).name;
@@ -866,7 +866,7 @@ public class LevelsChange : MonoBehaviour
               g[2].sprite = fs[stage.infoValue3 / 10 % 10];
               g[2].enabled = stage.infoValue3 <= 9 ? false : true;
               g[3].sprite = fs[stage.infoValue3 % 10];
-              // The unlock cost is asked only when kx is 1 (coins) or 2 (gems) and the saved value
+              // The unlock cost is asked only when infoValue2 is 1 (coins) or 2 (gems) and the saved value
               // for this stage still equals the marker; otherwise the stage is treated as free.
               if (stage.infoValue2 == 0 || int.Parse(gb) != theDraw.DelePoint(gc, int.Parse(dc.bH())))
               {

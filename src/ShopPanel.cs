@@ -61,8 +61,8 @@ public class ShopPanel : MonoBehaviour {
     public void NewClick(int index) {
         Control.isMyTurn = false;
         if(IsBuyMode) {
-            // Buying happens only while no tool is held in hr.A. Otherwise the click just clears
-            // hz.
+            // Buying happens only while no tool is held in bbox.click_obj. Otherwise the click just clears
+            // isMyTurn.
             if(Control.bbox.click_obj == null) {
                 if(Control.GY >= CostDisplays[index].num) {
                     int cut = theDraw.DelePoint(StringPool.GetString75() + index.ToString(), int.Parse(StringPool.GetString77())) - 1;
@@ -80,7 +80,7 @@ public class ShopPanel : MonoBehaviour {
                 }
                 
                 // After every buy attempt, whether it succeeded or not, the panel moves off screen
-                // and b is hidden.
+                // and allSheeps is hidden.
                 transform.position = new Vector3(-800, -240, 0);
                 Control.allSheeps.transform.localScale = Vector3.zero;
             }

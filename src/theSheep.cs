@@ -93,7 +93,7 @@ public class theSheep: MonoBehaviour {
 	public GameObject mp ;
 		
 	private void Start() {
-		// Health scales with ll.ia: at ia 5, ls is 1.9 times its base value. b is the current
+		// Health scales with ll.start: at start 5, ls is 1.9 times its base value. b is the current
 		// health and ls the maximum.
 		ll = GameObject.Find(dc.K()).GetComponent<MainControl>();
 		ls *= 1f + ll.start * 0.18f;
@@ -106,7 +106,7 @@ public class theSheep: MonoBehaviour {
 		if (A) {
             if (mj)
             {
-                // Only boxes with neither lg nor a set are kept as targets for the periodic spawns
+                // Only boxes with neither tagger nor is_shuffle set are kept as targets for the periodic spawns
                 // in Update.
                 theBoxes[] p = GameObject.Find(dc.w()).GetComponentsInChildren<theBoxes>();
                 for (int i = 0; i < p.Length; i++)
@@ -378,7 +378,7 @@ public class theSheep: MonoBehaviour {
 		int sum1 = 0, sum2 = 0;
 		for (int i=0; i<10; ++i) {
 			// Each slot's weight is its table entry plus e squared, where e falls by one per slot.
-			// At ib 0, slot 0 adds 25 and slots from 5 up add 0.
+			// At start1 0, slot 0 adds 25 and slots from 5 up add 0.
 			int e = Mathf.Max(5 + ll.start1 - i, 0);
 			sum1 += mb[i] + e * e;
 			sum2 += mc[i] + e * e;
@@ -393,7 +393,7 @@ public class theSheep: MonoBehaviour {
 					r1 -= mb[i] + e * e;
 				else {
 					// Items are indexed as category*10 + slot, so lz and ma select blocks of ten
-					// in ip and iq.
+					// in bag and goods.
 					ll.bag[lz*10 + i] ++;
 					GameObject Obj = (GameObject)Instantiate(Resources.Load(dc.j()), base.transform.position, Quaternion.identity);
 					Obj.GetComponentInChildren<SpriteRenderer>().sprite = ll.goods[lz*10 + i];

@@ -156,7 +156,7 @@ public class theTools : MonoBehaviour {
                     // in 0..Level.
                     int cutgetPoint = Random.Range(int.Parse(StringPool.GetString30()), (int)(Random.value * Level + 0.5f) + int.Parse(StringPool.GetString70()));
                     Control.GY += cutgetPoint;
-                    // d is re-stored after every change to it, here and in ShopPanel.
+                    // GY is re-stored after every change to it, here and in ShopPanel.
                     Control.DEBUG(true);
                     GameObject getPoints = (GameObject)Instantiate(Resources.Load(StringPool.GetString18()), transform.position + new Vector3(0, 40, 0), Quaternion.identity);
                     getPoints.GetComponent<getPoint>().A = cutgetPoint;
@@ -231,8 +231,8 @@ public class theTools : MonoBehaviour {
     }
 
     /// <summary>
-    /// The target is cleared every frame. hw wins if it is within Range (inclusive). Otherwise the
-    /// hx entry with the highest E strictly inside Range wins, and on equal E the earliest entry is
+    /// The target is cleared every frame. sheep wins if it is within Range (inclusive). Otherwise the
+    /// Sheeps entry with the highest E strictly inside Range wins, and on equal E the earliest entry is
     /// kept.
     /// </summary>
     private void Aiming() {
