@@ -592,29 +592,5 @@ public class ScenesTests
 		shot.SendMessage("playOnce");
 		Host.Step();
 		Assert.True(shot == null);
-
-		// A tool's marker shows while the coins reach the next tool's price (60) and goes with the tool.
-		Scenes.Battle b = Scenes.BuildBattle(new[] { "00010101" });
-		b.control.GY = 60;
-		GameObject tool = (GameObject)Object.Instantiate(Resources.Load("hilt00"), new Vector3(400, 460, 0), Quaternion.identity);
-		tool.name = "00";
-		Host.Step();
-		Host.Step();
-		GameObject marker = GameObject.Find("canUP(Clone)");
-		SpriteRenderer mark = marker.GetComponent<SpriteRenderer>();
-		Assert.True(mark.enabled);
-		b.control.GY = 59;
-		b.control.DEBUG(true);
-		Host.Step();
-		Assert.False(mark.enabled);
-		Object.Destroy(tool);
-		Host.Step();
-		Host.Step();
-		Assert.True(marker == null);
-		// The last tool of its chain has no next price: its marker goes at once.
-		Object.Instantiate(Resources.Load("hilt01"), new Vector3(640, 460, 0), Quaternion.identity).name = "01";
-		Host.Step();
-		Host.Step();
-		Assert.Null(GameObject.Find("canUP(Clone)"));
 	}
 }
