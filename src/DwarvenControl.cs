@@ -59,6 +59,14 @@ public class MenuBottons : MonoBehaviour
         ListenToggle.sprite = AudioListener.volume == 1 ? Button_sprite[0] : Button_sprite[1];
 
 
+        // While the quit menu is open, the back and home keys confirm it as the confirm target does.
+        if (menuOpen && !HelpFrame.enabled && (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Home)))
+        {
+            ButtonSound.Play();
+            WapsUnitySDK.quitAdShowAdAction();
+            return;
+        }
+
         if (Input.GetMouseButtonDown(0))
         {
             Vector3 mousePos = Input.mousePosition;
@@ -84,7 +92,7 @@ public class MenuBottons : MonoBehaviour
                 // and the main buttons are ignored.
                 if (menuOpen)
                 {
-                    if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Home) || (temp_hit.collider.gameObject == CONFIRM))
+                    if (temp_hit.collider.gameObject == CONFIRM)
                     {
                         if (!HelpFrame.enabled)
                         {
