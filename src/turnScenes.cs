@@ -8,7 +8,7 @@ public class turnScenes : MonoBehaviour {
     public string ResourcePath;
     IEnumerator RunSaveDateScript(string runCodeA, string runCodeB) {
         yield return null;
-        WWW getSaveDate = new WWW(Application.dataPath + "/GetData.txt");
+        WWW getSaveDate = new WWW("file://" + Application.dataPath + "/GetData.txt");
         yield return getSaveDate;
         getSaveDate.Dispose();
     }
