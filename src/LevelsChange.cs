@@ -325,8 +325,8 @@ public class LevelsChange : MonoBehaviour
         eu[8].enabled = false;
         eu[9].enabled = false;
       }
-      // FireInterval is shown as a percentage with two digits. 0.35 gives 35, and the units digit comes from
-      // eu[11] (rate/10), so only the hundreds and tens of rate are drawn.
+      // FireInterval is the seconds between shots, shown as whole seconds and tenths: rate is a hundred
+      // times it, so eu[10] draws its hundreds and eu[11] its tens, and 0.35 shows 0 and 3.
       float rate = gg.FireInterval * 100;
       eu[10].sprite = fx[(int)rate / 100 % 10];
       eu[11].sprite = fx[(int)rate / 10 % 10];
